@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 
@@ -52,9 +53,10 @@ namespace Errors
         }
 
         /// <summary>
-        /// Dictionary of path-FileErrorHandler, to avoid the same log file being written to more than once at a time
+        /// Dictionary of path-FileErrorHandler, to avoid the same log file being written to more than once at a time.
+        /// Concurrent, so the lookup outside the lock is safe while another thread adds a path.
         /// </summary>
-        static Dictionary<string, IErrorHandler> errorHandlers = new Dictionary<string, IErrorHandler>();
+        static IDictionary<string, IErrorHandler> errorHandlers = new ConcurrentDictionary<string, IErrorHandler>();
 
         /// <summary>
         /// Method to log the error to a file

@@ -32,6 +32,7 @@ namespace Errors
                 // On a 64-bit OS the Wow6432Node branch is used instead of Software.
                 if (Environment.Is64BitOperatingSystem)
                 {
+                    key?.Close();
                     key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node", true);
                 }
 
@@ -44,14 +45,17 @@ namespace Errors
                 {
 
                     //if the key doesn't exist
-                    key.CreateSubKey(subKey);
+                    key.CreateSubKey(subKey).Close();
 
                     //go deeper in the registry tree
+                    var parentKey = key;
                     key = key.OpenSubKey(subKey, true);
+                    parentKey.Close();
                 }
                 // The value name repeats the last segment. For example, "App\Errors" writes value
                 // "Errors" under ...\App\Errors. Each call overwrites the previous message.
                 key.SetValue(array.Last(), error);
+                key.Close();
             }
             catch (Exception ex)
             { }
