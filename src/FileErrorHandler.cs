@@ -12,22 +12,22 @@ namespace Errors
     public class FileErrorHandler : IErrorHandler
     {
         readonly object syncObject = new object();
-        private string logFilePath;
+        private string logFolderPath;
         private static readonly object syncObjectStatic = new object();
 
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="filePath">path to log file</param>
+        /// <param name="filePath">path to the log folder</param>
         private FileErrorHandler(string filePath)
         {
-            logFilePath = filePath;
+            logFolderPath = filePath;
         }
 
         /// <summary>
         /// To get an instance of the IErrorHandler object
         /// </summary>
-        /// <param name="filePath">path to log file</param>
+        /// <param name="filePath">path to the log folder</param>
         /// <returns></returns>
         public static IErrorHandler GetErrorHandler(string filePath)
         {
@@ -69,14 +69,14 @@ namespace Errors
             {
                 // filePath is a folder, not a file. If the folder doesn't exist, the message is
                 // dropped.
-                if (Directory.Exists(logFilePath))
+                if (Directory.Exists(logFolderPath))
                 {
                     // Serializes appends from threads sharing this instance, and so this path.
                     lock (syncObject)
                     {
                         // For example, "C:\Logs" writes to "C:\Logs\log.txt", with each message on
                         // its own CRLF-terminated line.
-                        File.AppendAllText(logFilePath + "\\log.txt", error + "\r\n");
+                        File.AppendAllText(logFolderPath + "\\log.txt", error + "\r\n");
                     }
                 }
             }
