@@ -37,11 +37,11 @@ namespace Errors
                 }
 
                 //get registry key names into an array
-                var array = regPath.Split(new[] { "\\" }, StringSplitOptions.None);
+                var keyNames = regPath.Split(new[] { "\\" }, StringSplitOptions.None);
 
                 // Each segment is created if missing, then opened writable, so key ends at the
                 // last segment.
-                foreach (string subKey in array)
+                foreach (string subKey in keyNames)
                 {
 
                     //if the key doesn't exist
@@ -54,7 +54,7 @@ namespace Errors
                 }
                 // The value name repeats the last segment. For example, "App\Errors" writes value
                 // "Errors" under ...\App\Errors. Each call overwrites the previous message.
-                key.SetValue(array.Last(), error);
+                key.SetValue(keyNames.Last(), error);
                 key.Close();
             }
             catch (Exception ex)
